@@ -71,6 +71,7 @@ namespace CybeRa
                 if (_scale == null)
                 {
                     _scale = new OposScale_CCO.OPOSScaleClass();
+                    _scale.StatusUpdateEvent += new OposScale_CCO._IOPOSScaleEvents_StatusUpdateEventEventHandler(S_StatusUpdateEvent);
                 }
             }
             catch 
@@ -104,6 +105,45 @@ namespace CybeRa
         #endregion
 
         #region 虫t参Bk
+
+        public bool OpenScale(out string errMsg)
+        {
+            errMsg = string.Empty;
+
+            var result = false;
+            int rec = _scale.Open(_scaleName);
+            if (rec == 0)
+            {
+                int rc = _scale.ClaimDevice(2000);
+                if (rc == 0)
+                {
+                    // Status events and the live weight read by GetData need StatusNotify 2
+                    // (enabled) before the scale is enabled.
+                    _scale.StatusNotify = 2;
+                    _scale.DeviceEnabled = true;
+                    if (_scale.DeviceEnabled)
+                    {
+                        result = true;
+
+                    }
+                    else
+                    {
+                        errMsg = "DeviceEnabled failed: false";
+                    }
+                }
+                else
+                {
+                    errMsg = "ClaimDevice failed: " + rc;
+                }
+
+            }
+            else
+            {
+                errMsg = "Open failed: " + rec;
+            }
+
+            return result;
+        }
 
         // vCㄏノ_am
         public void CloseScale()

@@ -13,6 +13,19 @@ namespace CybeRa.Tests
             return CybeRaOPOS.GetCybeRa("tsx3Scale", "tsx3Print", "tsx3Cash");
         }
 
+        private static void Platter(string weight)
+        {
+            Environment.SetEnvironmentVariable("OPOS_SCALE_WEIGHT", weight);
+        }
+
+        private static CybeRaOPOS OpenScale()
+        {
+            var pos = Get();
+            string errMsg;
+            Assert.True(pos.OpenScale(out errMsg), errMsg);
+            return pos;
+        }
+
         private static string Output(Action action)
         {
             var writer = new StringWriter();
@@ -61,6 +74,50 @@ namespace CybeRa.Tests
             Assert.Equal("Cash drawer opened" + Environment.NewLine, Output(pos.OpenCashDrawer));
             pos.CloseCashDrawer();
             Assert.Equal("", Output(pos.OpenCashDrawer));
+        }
+
+        [Fact]
+        public void ScaleWeighs()
+        {
+            var pos = OpenScale();
+            pos.IsSteady = false;
+            Platter("1250");
+            Assert.Equal(0, pos.GetData(out int weight, out int tare));
+            Assert.Equal((1250, 0), (weight, tare));
+            Assert.True(pos.IsSteady);
+            pos.CloseScale();
+        }
+
+        [Fact]
+        public void TareIsTheWeightReadAndClears()
+        {
+            var pos = OpenScale();
+            Platter("300");
+            pos.SetTare();
+            Platter("1300");
+            pos.GetData(out int weight, out int tare);
+            Assert.Equal((1000, 300), (weight, tare));
+            pos.ClearTare();
+            pos.GetData(out weight, out tare);
+            Assert.Equal((1300, 0), (weight, tare));
+            pos.CloseScale();
+        }
+
+        [Fact]
+        public void ZeroReadsZeroAndBelowZeroIsAnUnsteadyError()
+        {
+            var pos = OpenScale();
+            Platter("200");
+            pos.SetZero();
+            Assert.Equal(0, pos.GetData(out int weight, out int tare));
+            Assert.Equal(0, weight);
+            Assert.True(pos.IsSteady);
+            Platter("100");
+            Assert.NotEqual(0, pos.GetData(out weight, out tare));
+            Assert.False(pos.IsSteady);
+            Platter(null);
+            pos.SetZero();
+            pos.CloseScale();
         }
     }
 }
