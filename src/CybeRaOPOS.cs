@@ -250,9 +250,9 @@ namespace CybeRa
 
         public void Print(string text)
         {
-            // Station 0 is passed as given; the printer must have been opened through OpenPrinter
-            // first.
-            _printer.PrintNormal(0, text);
+            // Prints on the receipt station (2); the printer must have been opened through
+            // OpenPrinter first.
+            _printer.PrintNormal(2, text);
         }
 
         public void ClosePrinter()

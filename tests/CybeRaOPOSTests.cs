@@ -53,14 +53,16 @@ namespace CybeRa.Tests
         }
 
         [Fact]
-        public void PrinterOpensOnceUntilClosed()
+        public void PrinterOpensOnceAndPrintsUntilClosed()
         {
             var pos = Get();
             string errMsg;
             Assert.True(pos.OpenPrinter(out errMsg), errMsg);
             Assert.False(pos.OpenPrinter(out errMsg));
             Assert.Equal("Open failed: 106", errMsg);
+            Assert.Equal("Line 1\nLine 2\n", Output(() => { pos.Print("Line 1\n"); pos.Print("Line 2\n"); }));
             pos.ClosePrinter();
+            Assert.Equal("", Output(() => pos.Print("Line 3\n")));
         }
 
         [Fact]
