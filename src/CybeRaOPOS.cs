@@ -171,10 +171,13 @@ namespace CybeRa
         public void SetTare()
         {
             int s;
-            // Waits up to 2000 ms for a reading, and the weight read becomes the tare; the result
-            // code is not checked, so a failed read still writes whatever came back.
+            // Waits up to 2000 ms for a reading, and the weight read becomes the tare; a failed
+            // read leaves the tare as it was.
             int re = _scale.ReadWeight(out s, 2000);
-            _scale.TareWeight = s;
+            if (re == 0)
+            {
+                _scale.TareWeight = s;
+            }
         }
 
         public void SetZero()

@@ -99,7 +99,12 @@ namespace CybeRa.Tests
             Platter("1300");
             pos.GetData(out int weight, out int tare);
             Assert.Equal((1000, 300), (weight, tare));
+            Platter("100");
+            pos.SetTare();
+            pos.GetData(out weight, out tare);
+            Assert.Equal(300, tare);
             pos.ClearTare();
+            Platter("1300");
             pos.GetData(out weight, out tare);
             Assert.Equal((1300, 0), (weight, tare));
             pos.CloseScale();
