@@ -129,11 +129,14 @@ namespace CybeRa
                     else
                     {
                         errMsg = "DeviceEnabled failed: false";
+                        _scale.ReleaseDevice();
+                        _scale.Close();
                     }
                 }
                 else
                 {
                     errMsg = "ClaimDevice failed: " + rc;
+                    _scale.Close();
                 }
 
             }
@@ -235,11 +238,14 @@ namespace CybeRa
                     else
                     {
                         errMsg = "DeviceEnabled failed: false";
+                        _printer.ReleaseDevice();
+                        _printer.Close();
                     }
                 }
                 else
                 {
                     errMsg = "ClaimDevice failed: " + rc;
+                    _printer.Close();
                 }
 
             }
@@ -289,11 +295,14 @@ namespace CybeRa
                     else
                     {
                         errMsg = "DeviceEnabled failed: false";
+                        _cash.ReleaseDevice();
+                        _cash.Close();
                     }
                 }
                 else
                 {
                     errMsg = "ClaimDevice failed: " + rc;
+                    _cash.Close();
                 }
 
             }
