@@ -111,6 +111,11 @@ namespace CybeRa
             errMsg = string.Empty;
 
             var result = false;
+            if (_scale == null)
+            {
+                errMsg = "Scale control not created";
+                return result;
+            }
             int rec = _scale.Open(_scaleName);
             if (rec == 0)
             {
@@ -219,6 +224,11 @@ namespace CybeRa
             errMsg = string.Empty;
 
             var result = false;
+            if (_printer == null)
+            {
+                errMsg = "Printer control not created";
+                return result;
+            }
             // Open, claim and enable must succeed in this order; errMsg names the first step that
             // failed along with its result code.
             int rec = _printer.Open(_printerName);
@@ -280,6 +290,11 @@ namespace CybeRa
             errMsg = string.Empty;
 
             var result = false;
+            if (_cash == null)
+            {
+                errMsg = "Cash drawer control not created";
+                return result;
+            }
             int rec = _cash.Open(_cashName);
             if (rec == 0)
             {
