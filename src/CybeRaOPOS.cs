@@ -134,8 +134,7 @@ namespace CybeRa
                     else
                     {
                         errMsg = "DeviceEnabled failed: false";
-                        _scale.ReleaseDevice();
-                        _scale.Close();
+                        CloseScale();
                     }
                 }
                 else
@@ -248,8 +247,7 @@ namespace CybeRa
                     else
                     {
                         errMsg = "DeviceEnabled failed: false";
-                        _printer.ReleaseDevice();
-                        _printer.Close();
+                        ClosePrinter();
                     }
                 }
                 else
@@ -310,8 +308,7 @@ namespace CybeRa
                     else
                     {
                         errMsg = "DeviceEnabled failed: false";
-                        _cash.ReleaseDevice();
-                        _cash.Close();
+                        CloseCashDrawer();
                     }
                 }
                 else
