@@ -205,10 +205,9 @@ namespace CybeRa
         /// </summary>
         public int GetData(out int decWeight, out int tareWeight)
         {
-            var result = 0;
             // Waits only 200 ms so frequent polling stays quick; the returned code is passed to
             // the caller, who must check it before trusting the weights.
-            int r = _scale.ReadWeight(out result, 200);
+            int r = _scale.ReadWeight(out _, 200);
             // The live weight and current tare are taken from the properties after the read, not
             // from the read's output value.
             decWeight = _scale.ScaleLiveWeight;
