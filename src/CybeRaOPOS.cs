@@ -177,13 +177,13 @@ namespace CybeRa
         /// </summary>
         public void SetTare()
         {
-            int s;
+            int weight;
             // Waits up to 2000 ms for a reading, and the weight read becomes the tare; a failed
             // read leaves the tare as it was.
-            int re = _scale.ReadWeight(out s, 2000);
+            int re = _scale.ReadWeight(out weight, 2000);
             if (re == 0)
             {
-                _scale.TareWeight = s;
+                _scale.TareWeight = weight;
             }
         }
 
