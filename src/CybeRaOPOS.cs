@@ -71,7 +71,7 @@ namespace CybeRa
                 if (_scale == null)
                 {
                     _scale = new OposScale_CCO.OPOSScaleClass();
-                    _scale.StatusUpdateEvent += new OposScale_CCO._IOPOSScaleEvents_StatusUpdateEventEventHandler(S_StatusUpdateEvent);
+                    _scale.StatusUpdateEvent += new OposScale_CCO._IOPOSScaleEvents_StatusUpdateEventEventHandler(Scale_StatusUpdateEvent);
                 }
             }
             catch 
@@ -194,7 +194,7 @@ namespace CybeRa
         /// <summary>
         /// 眔芠z
         /// </summary>
-        private void S_StatusUpdateEvent(int Data)
+        private void Scale_StatusUpdateEvent(int Data)
         {
             // Only status values 11 and 13 count as steady; any other status clears the flag.
             IsSteady = Data == 11 || Data == 13;
